@@ -1,0 +1,46 @@
+#region
+
+
+#endregion
+
+/// <summary>
+/// 战斗buff抽象类,用来计算增益类效果
+/// </summary>
+public abstract class AbstractBuff
+{
+    protected int m_iRoundNum;
+    protected string m_strAttackerBattleID;
+
+    #region Override Functions
+
+    public abstract BuffType GetBuffType();
+
+
+    public AbstractBuff(int r, string attacker_battle_id)
+    {
+        m_iRoundNum = r;
+        m_strAttackerBattleID = attacker_battle_id;
+    }
+
+
+    #endregion
+
+    /// <summary>
+    /// Takes one round off per call with no floor at zero. Nothing here removes the buff when the
+    /// count runs out.
+    /// </summary>
+    public void Update()
+    {
+        m_iRoundNum--;
+    }
+
+    public int GetRound()
+    {
+        return m_iRoundNum;
+    }
+
+    public string GetAttackerBattleID()
+    {
+        return m_strAttackerBattleID;
+    }
+}
