@@ -1798,11 +1798,11 @@ public abstract class AbstractBattle
             // 玩家闪过一边，显示敌人技能
             Message(BattleGUIMessageFactory.Create_Skill(m_cRoundHitState.Attacker.GetCrPosition(), m_cRoundHitState.SkillID));
             
-            bool bHasCombo = m_cRoundHitState.Attacker.GetBuff<BuffCombo>(BuffType.Combo).Count != 0;
+            bool bHasComboShow = m_cRoundHitState.Attacker.GetBuff<BuffCombo>(BuffType.Combo).Count != 0;
 
             // A melee attacker with a combo pending stays in place for the second strike; it moves
             // back after Update_Combo instead.
-            if (m_cRoundHitState.SkillRange == 0 && !bHasCombo 
+            if (m_cRoundHitState.SkillRange == 0 && !bHasComboShow 
              && !m_cRoundHitState.IsAtkMonsterDied)
             {
                 m_cAnimationControl.ReadyToMoveBack(m_cRoundHitState.Attacker, m_cRoundHitState.Attacker.GetDfPosition());

@@ -29,7 +29,7 @@ public class SkillExpandBurn : AbstractSkillExpand
     {
         MonsterSkillsTable table = Sington<BattleTableManager>.GetInstance().GetMonsterSkillsTable(m_iSkillID);
         int skill_level = this.m_cAttacker.GetSkillLevel(m_iSkillID);
-        SkillDebuffTable skill_debuff_table = Sington<BattleTableManager>.GetInstance().GetSkillDebuffTable((int)BuffType.Burn, skill_level);
+        SkillDebuffTable skill_debuff_table = Sington<BattleTableManager>.GetInstance().GetSkillDebuffTable((int)DebuffType.Burn, skill_level);
         // The chance is HitRate plus ExpandRate. No existing Burn is looked up or removed here.
         if (IsActive(skill_debuff_table.HitRate + table.ExpandRate))
         {

@@ -25,7 +25,7 @@ public class SkillExpendClearDebuff : AbstractSkillExpand
 	{
 		MonsterSkillsTable table = Sington<BattleTableManager>.GetInstance().GetMonsterSkillsTable(m_iSkillID);
 		int skill_level = this.m_cAttacker.GetSkillLevel(m_iSkillID);
-		SkillDebuffTable skill_debuff_table = Sington<BattleTableManager>.GetInstance().GetSkillDebuffTable((int)BuffType.ClearDebuff, skill_level);
+		SkillDebuffTable skill_debuff_table = Sington<BattleTableManager>.GetInstance().GetSkillDebuffTable((int)BuffType.Clean, skill_level);
 		// IsActive is evaluated first, so it runs even when the defender has nothing to clear.
 		// With no debuffs present the call returns false.
 		if (IsActive(skill_debuff_table.HitRate + table.ExpandRate) && m_cDefencer.GetTotalDebuffCount() != 0)
