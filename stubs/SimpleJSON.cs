@@ -57,31 +57,11 @@ namespace SimpleJSON
         }
 
         /// <summary>
-        /// Items of an array or keys of an object; 0 for anything else.
+        /// Items of an array; 0 for anything else.
         /// </summary>
         public int Count
         {
-            get
-            {
-                if (IsNull)
-                {
-                    return 0;
-                }
-                if (m_cElement.ValueKind == JsonValueKind.Array)
-                {
-                    return m_cElement.GetArrayLength();
-                }
-                if (m_cElement.ValueKind == JsonValueKind.Object)
-                {
-                    int count = 0;
-                    foreach (JsonProperty property in m_cElement.EnumerateObject())
-                    {
-                        count++;
-                    }
-                    return count;
-                }
-                return 0;
-            }
+            get { return !IsNull && m_cElement.ValueKind == JsonValueKind.Array ? m_cElement.GetArrayLength() : 0; }
         }
 
         public int AsInt
@@ -107,10 +87,6 @@ namespace SimpleJSON
                     && double.TryParse(m_cElement.GetString(), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
                 {
                     return value;
-                }
-                if (!IsNull && m_cElement.ValueKind == JsonValueKind.True)
-                {
-                    return 1;
                 }
                 return 0;
             }

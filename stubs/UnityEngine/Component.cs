@@ -103,16 +103,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount
-        {
-            get { return m_lstChildren.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return m_lstChildren[index];
-        }
-
         /// <summary>
         /// The direct child of that name, or null.
         /// </summary>
@@ -250,6 +240,9 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// The stand-in draws no particles, so Play and Stop have nothing to do.
+    /// </summary>
     public class ParticleSystem : Component
     {
         public float startSize = 1;
@@ -258,16 +251,12 @@ namespace UnityEngine
 
         public float gravityModifier;
 
-        public bool isPlaying = true;
-
         public void Play()
         {
-            isPlaying = true;
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
     }
 }
