@@ -131,63 +131,290 @@ public class BattleMonster : IBattleMonster
         ClearDebuff();
     }
 
-    public void SetBattleIndex(int pos) { m_iBattlePos = pos; }
-    public BattleDir GetBattleDir() { return m_cDir; }
-    public void SetBattleDir(BattleDir dir) { m_cDir = dir; }
-    public string GetBattleID() { return m_strBattleID; }
-    public int GetBattlePos() { return m_iBattlePos; }
-    public Quaternion GetAngle() { return m_cAngle; }
-    public void SetAngle(Quaternion angle) { m_cAngle = angle; }
-    public Vector3 GetDfPosition() { return m_cDfPosition; }
-    public void SetDfPosition(Vector3 v) { m_cDfPosition = v; }
-    public Vector3 GetCrPosition() { return m_cCrPosition; }
-    public void SetCrPosition(Vector3 v) { m_cCrPosition = v; }
-    public float GetScale() { return m_fScale; }
-    public float GetYEffect() { return m_fYEffect; }
-    public long GetCrHp() { return m_lCrHp; }
-    public void SetCrHp(long hp) { m_lCrHp = hp; }
-    public long GetCrMaxHp() { return m_lCrMaxHp; }
-    public void SetCrMaxHp(long max_hp) { m_lCrMaxHp = max_hp; }
-    public long GetDfMaxHp() { return m_lDfMaxHp; }
-    public int GetCrAttack() { return m_iCrAttack; }
-    public void SetCrAttack(int att) { m_iCrAttack = att; }
-    public int GetDfAttack() { return m_iDfAttack; }
-    public int GetCrSpcAttack() { return m_iCrSpcAttack; }
-    public void SetCrSpcAttack(int spc_att) { m_iCrSpcAttack = spc_att; }
-    public int GetDfSpcAttack() { return m_iDfSpcAttack; }
-    public int GetCrDefence() { return m_iCrDefence; }
-    public void SetCrDefence(int def) { m_iCrDefence = def; }
-    public int GetDfDefence() { return m_iDfDefence; }
-    public int GetCrSpcDefence() { return m_iCrSpcDefence; }
-    public void SetCrSpcDefence(int spc_defence) { m_iCrSpcDefence = spc_defence; }
-    public int GetDfSpcDefence() { return m_iDfSpcDefence; }
-    public int GetCrSpeed() { return m_iCrSpeed; }
-    public void SetCrSpeed(int sp) { m_iCrSpeed = sp; }
-    public int GetDfSpeed() { return m_iDfSpeed; }
-    public int GetDfMaxAnger() { return m_iDfMaxAnger; }
-    public void SetCrMaxAnger(int anger) { m_iCrMaxAnger = anger; }
-    public int GetCrMaxAnger() { return m_iCrMaxAnger; }
-    public int GetCrAnger() { return m_iCrAnger; }
-    public void SetCrAnger(int anger) { m_iCrAnger = anger; }
-    public int GetCombatPower() { return m_iCombatPower; }
-    public string GetIcon() { return m_strIcon; }
-    public int GetStarLevel() { return m_iStarLevel; }
-    public int GetLevel() { return m_iLevel; }
-    public int GetTID() { return m_iTid; }
-    public int GetMonsterType() { return m_iMonsterType; }
-    public int GetMegaLevel() { return m_iMegaLevel; }
-    public string GetFbx() { return m_strFbx; }
-    public MonsterCardQuality GetQuality() { return m_cQuality; }
-    public bool IsIndividualMax() { return m_bIndividualMax; }
-    public int GetSpcPropsTid() { return m_iSpcPropsTid; }
-    public float GetHitRateBuff() { return m_fHitRate; }
-    public float GetCritRateBuff() { return m_fCritRate; }
-    public int GetDamageAdd() { return m_iDamageAdd; }
-    public float GetDodgeRateBuff() { return m_fDodgeRate; }
-    public float GetCritDerateBuff() { return m_fCritDerate; }
-    public int GetDamageReduce() { return m_iDamageReduce; }
-    public float GetNobilityAttackRate() { return m_fNobilityAttackRate; }
-    public float GetNobilityDefenceRate() { return m_fNobilityDefenceRate; }
+    public void SetBattleIndex(int pos)
+    {
+        m_iBattlePos = pos;
+    }
+
+    public BattleDir GetBattleDir()
+    {
+        return m_cDir;
+    }
+
+    public void SetBattleDir(BattleDir dir)
+    {
+        m_cDir = dir;
+    }
+
+    public string GetBattleID()
+    {
+        return m_strBattleID;
+    }
+
+    public int GetBattlePos()
+    {
+        return m_iBattlePos;
+    }
+
+    public Quaternion GetAngle()
+    {
+        return m_cAngle;
+    }
+
+    public void SetAngle(Quaternion angle)
+    {
+        m_cAngle = angle;
+    }
+
+    public Vector3 GetDfPosition()
+    {
+        return m_cDfPosition;
+    }
+
+    public void SetDfPosition(Vector3 v)
+    {
+        m_cDfPosition = v;
+    }
+
+    public Vector3 GetCrPosition()
+    {
+        return m_cCrPosition;
+    }
+
+    public void SetCrPosition(Vector3 v)
+    {
+        m_cCrPosition = v;
+    }
+
+    public float GetScale()
+    {
+        return m_fScale;
+    }
+
+    public float GetYEffect()
+    {
+        return m_fYEffect;
+    }
+
+    public long GetCrHp()
+    {
+        return m_lCrHp;
+    }
+
+    public void SetCrHp(long hp)
+    {
+        m_lCrHp = hp;
+    }
+
+    public long GetCrMaxHp()
+    {
+        return m_lCrMaxHp;
+    }
+
+    public void SetCrMaxHp(long max_hp)
+    {
+        m_lCrMaxHp = max_hp;
+    }
+
+    public long GetDfMaxHp()
+    {
+        return m_lDfMaxHp;
+    }
+
+    public int GetCrAttack()
+    {
+        return m_iCrAttack;
+    }
+
+    public void SetCrAttack(int att)
+    {
+        m_iCrAttack = att;
+    }
+
+    public int GetDfAttack()
+    {
+        return m_iDfAttack;
+    }
+
+    public int GetCrSpcAttack()
+    {
+        return m_iCrSpcAttack;
+    }
+
+    public void SetCrSpcAttack(int spc_att)
+    {
+        m_iCrSpcAttack = spc_att;
+    }
+
+    public int GetDfSpcAttack()
+    {
+        return m_iDfSpcAttack;
+    }
+
+    public int GetCrDefence()
+    {
+        return m_iCrDefence;
+    }
+
+    public void SetCrDefence(int def)
+    {
+        m_iCrDefence = def;
+    }
+
+    public int GetDfDefence()
+    {
+        return m_iDfDefence;
+    }
+
+    public int GetCrSpcDefence()
+    {
+        return m_iCrSpcDefence;
+    }
+
+    public void SetCrSpcDefence(int spc_defence)
+    {
+        m_iCrSpcDefence = spc_defence;
+    }
+
+    public int GetDfSpcDefence()
+    {
+        return m_iDfSpcDefence;
+    }
+
+    public int GetCrSpeed()
+    {
+        return m_iCrSpeed;
+    }
+
+    public void SetCrSpeed(int sp)
+    {
+        m_iCrSpeed = sp;
+    }
+
+    public int GetDfSpeed()
+    {
+        return m_iDfSpeed;
+    }
+
+    public int GetDfMaxAnger()
+    {
+        return m_iDfMaxAnger;
+    }
+
+    public void SetCrMaxAnger(int anger)
+    {
+        m_iCrMaxAnger = anger;
+    }
+
+    public int GetCrMaxAnger()
+    {
+        return m_iCrMaxAnger;
+    }
+
+    public int GetCrAnger()
+    {
+        return m_iCrAnger;
+    }
+
+    public void SetCrAnger(int anger)
+    {
+        m_iCrAnger = anger;
+    }
+
+    public int GetCombatPower()
+    {
+        return m_iCombatPower;
+    }
+
+    public string GetIcon()
+    {
+        return m_strIcon;
+    }
+
+    public int GetStarLevel()
+    {
+        return m_iStarLevel;
+    }
+
+    public int GetLevel()
+    {
+        return m_iLevel;
+    }
+
+    public int GetTID()
+    {
+        return m_iTid;
+    }
+
+    public int GetMonsterType()
+    {
+        return m_iMonsterType;
+    }
+
+    public int GetMegaLevel()
+    {
+        return m_iMegaLevel;
+    }
+
+    public string GetFbx()
+    {
+        return m_strFbx;
+    }
+
+    public MonsterCardQuality GetQuality()
+    {
+        return m_cQuality;
+    }
+
+    public bool IsIndividualMax()
+    {
+        return m_bIndividualMax;
+    }
+
+    public int GetSpcPropsTid()
+    {
+        return m_iSpcPropsTid;
+    }
+
+    public float GetHitRateBuff()
+    {
+        return m_fHitRate;
+    }
+
+    public float GetCritRateBuff()
+    {
+        return m_fCritRate;
+    }
+
+    public int GetDamageAdd()
+    {
+        return m_iDamageAdd;
+    }
+
+    public float GetDodgeRateBuff()
+    {
+        return m_fDodgeRate;
+    }
+
+    public float GetCritDerateBuff()
+    {
+        return m_fCritDerate;
+    }
+
+    public int GetDamageReduce()
+    {
+        return m_iDamageReduce;
+    }
+
+    public float GetNobilityAttackRate()
+    {
+        return m_fNobilityAttackRate;
+    }
+
+    public float GetNobilityDefenceRate()
+    {
+        return m_fNobilityDefenceRate;
+    }
 
     public int GetSkillLevel(int skill_id)
     {
@@ -229,13 +456,40 @@ public class BattleMonster : IBattleMonster
         return skill;
     }
 
-    public void AddDebuff(AbstractDebuff debuff) { m_lstDebuffs.Add(debuff); }
-    public void RemoveDebuff(AbstractDebuff debuff) { m_lstDebuffs.Remove(debuff); }
-    public void ClearDebuff() { m_lstDebuffs.Clear(); }
-    public int GetTotalDebuffCount() { return m_lstDebuffs.Count; }
-    public void AddBuff(AbstractBuff buff) { m_lstBuffs.Add(buff); }
-    public void RemoveBuff(AbstractBuff buff) { m_lstBuffs.Remove(buff); }
-    public void ClearBuff() { m_lstBuffs.Clear(); }
+    public void AddDebuff(AbstractDebuff debuff)
+    {
+        m_lstDebuffs.Add(debuff);
+    }
+
+    public void RemoveDebuff(AbstractDebuff debuff)
+    {
+        m_lstDebuffs.Remove(debuff);
+    }
+
+    public void ClearDebuff()
+    {
+        m_lstDebuffs.Clear();
+    }
+
+    public int GetTotalDebuffCount()
+    {
+        return m_lstDebuffs.Count;
+    }
+
+    public void AddBuff(AbstractBuff buff)
+    {
+        m_lstBuffs.Add(buff);
+    }
+
+    public void RemoveBuff(AbstractBuff buff)
+    {
+        m_lstBuffs.Remove(buff);
+    }
+
+    public void ClearBuff()
+    {
+        m_lstBuffs.Clear();
+    }
 
     /// <summary>
     /// A new list, so the caller may remove debuffs while it walks it.
