@@ -1019,7 +1019,6 @@ public abstract class AbstractBattle
             // 100 healed by -30 ends at 100.
             if (hp_def_new < 0) hp_def_new = 0;
             defencer.SetCrHp(hp_def_new);
-            CalculateMeleeEffect(hit_state.Attacker, defencer, damage);
 
             // 神者的旨意，不移除睡眠
             if (!hit_state.IsExpandSkillWork[13, defence_index])

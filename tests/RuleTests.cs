@@ -283,25 +283,4 @@ public class RuleTests
         Assert.True(state.IsExpandSkillWork[(int)SkillExpandType.Poison - 1, 0]);
         Assert.Single(Enemy(2).GetDebuff<DebuffPoison>(DebuffType.Poison));
     }
-
-    [Fact]
-    public void MeleeAttackedPassiveBurnsTheAttacker()
-    {
-        long[] lost = new long[2];
-        int[] tallied = new int[2];
-        string[] passives = { "", ", \"passives\": [8006]" };
-        for (int i = 0; i < 2; i++)
-        {
-            Battle55 battle = TestBattles.Create(TestBattles.Battle(0, 5, 1,
-                new string[] { TestBattles.Monster("p1", 100000, 50, 50) },
-                new string[] { TestBattles.Monster("e1", 100000, 50, 10, extra: passives[i]) }), new List<IGUIMessage>());
-            battle.Start();
-            TestBattles.Run(battle);
-            IBattleMonster player = battle.GetPlayerBattleMonster(1);
-            lost[i] = player.GetCrMaxHp() - player.GetCrHp();
-            tallied[i] = battle.GetBattleResult().EnemyTotalDamage;
-        }
-        Assert.Equal(tallied[0], lost[0]);
-        Assert.True(lost[1] > tallied[1]);
-    }
 }

@@ -17,9 +17,6 @@ public static class TestBattles
 
     private const string EXTRA_SKILLS = "{\"id\": 9001, \"ani\": 0, \"range\": 1, \"hit_type\": 1, \"efficient\": 100, \"hit_base\": 20, \"rate\": 100, \"expand\": 2, \"expand_rate\": 100, \"tar_type\": 0, \"delay\": 0.3, \"attackCount\": 1}";
 
-    // a melee attacker of a monster with 8006 gets burnt every time
-    private const string EXTRA_PASSIVES = "{\"id\": 8006, \"effect\": 100}";
-
     public static void LoadTables()
     {
         BattleTableManager tables = Sington<BattleTableManager>.GetInstance();
@@ -27,7 +24,7 @@ public static class TestBattles
         tables.CreateBattle55PositionTable(Load("Dat/Table/battle55_position", ""));
         tables.CreateMonsterSkillsTable(Load("Dat/Table/monster_skills", EXTRA_SKILLS));
         tables.CreateControlSkillTable(Load("Dat/Table/skill_debuff", ""));
-        tables.CreatePassiveSkillTable(Load("Dat/Table/passive_skill", EXTRA_PASSIVES));
+        tables.CreatePassiveSkillTable(Load("Dat/Table/passive_skill", ""));
     }
 
     private static JSONNode Load(string path, string extra_row)
