@@ -1,7 +1,6 @@
 // Stand-in for the SimpleJSON library: the JSONNode members the scripts call, handing the parsing
 // on to System.Text.Json. A missing key or index reads as a node that equals null, whose AsInt and
-// AsFloat are 0 and whose string is null; a numeric string reads as its number.
-using System.Globalization;
+// AsFloat are 0 and whose string is null.
 using System.Text.Json;
 
 namespace SimpleJSON
@@ -78,15 +77,9 @@ namespace SimpleJSON
         {
             get
             {
-                double value;
                 if (!IsNull && m_cElement.ValueKind == JsonValueKind.Number)
                 {
                     return m_cElement.GetDouble();
-                }
-                if (!IsNull && m_cElement.ValueKind == JsonValueKind.String
-                    && double.TryParse(m_cElement.GetString(), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
-                {
-                    return value;
                 }
                 return 0;
             }
@@ -98,11 +91,7 @@ namespace SimpleJSON
             {
                 return null;
             }
-            if (node.m_cElement.ValueKind == JsonValueKind.String)
-            {
-                return node.m_cElement.GetString();
-            }
-            return node.m_cElement.GetRawText();
+            return node.m_cElement.GetString();
         }
 
         public static bool operator ==(JSONNode a, object b)
@@ -128,11 +117,6 @@ namespace SimpleJSON
         public override int GetHashCode()
         {
             return base.GetHashCode();
-        }
-
-        public override string ToString()
-        {
-            return IsNull ? "null" : m_cElement.GetRawText();
         }
     }
 }

@@ -20,11 +20,6 @@ namespace UnityEngine
             get { return m_cGameObject.transform; }
         }
 
-        public T GetComponent<T>()
-        {
-            return m_cGameObject.GetComponent<T>();
-        }
-
         /// <summary>
         /// This object's components of type T, then its children's, depth first.
         /// </summary>

@@ -10,12 +10,7 @@ namespace UnityEngine
 {
     public enum PrimitiveType
     {
-        Sphere,
-        Capsule,
-        Cylinder,
-        Cube,
-        Plane,
-        Quad
+        Sphere
     }
 
     public class GameObject : Object
@@ -47,11 +42,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return m_cTransform; }
-        }
-
-        public bool activeSelf
-        {
-            get { return m_bActive; }
         }
 
         public bool activeInHierarchy

@@ -50,11 +50,6 @@ namespace UnityEngine
             t = Math.Clamp(t, 0f, 1f);
             return a + (b - a) * t;
         }
-
-        public override string ToString()
-        {
-            return "(" + x + ", " + y + ", " + z + ")";
-        }
     }
 
     public struct Quaternion
@@ -83,10 +78,6 @@ namespace UnityEngine
         public static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             double length = Math.Sqrt(axis.x * axis.x + axis.y * axis.y + axis.z * axis.z);
-            if (length == 0)
-            {
-                return identity;
-            }
             double half = angle * Math.PI / 360.0;
             double s = Math.Sin(half) / length;
             return new Quaternion((float)(axis.x * s), (float)(axis.y * s), (float)(axis.z * s), (float)Math.Cos(half));
@@ -162,7 +153,6 @@ namespace UnityEngine
 
         public static float timeScale
         {
-            get { return m_fTimeScale; }
             set { m_fTimeScale = value; }
         }
 

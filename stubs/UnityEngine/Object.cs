@@ -58,11 +58,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object obj)
-        {
-            return obj != null;
-        }
-
         public override bool Equals(object other)
         {
             return ReferenceEquals(this, other);
@@ -71,11 +66,6 @@ namespace UnityEngine
         public override int GetHashCode()
         {
             return base.GetHashCode();
-        }
-
-        public override string ToString()
-        {
-            return m_strName;
         }
     }
 
@@ -95,8 +85,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Reads the Resources folder under the program's base folder: path.json and path.txt give a
-    /// TextAsset, path.prefab a prefab in the stand-in's JSON form (see PrefabReader).
+    /// Reads the Resources folder under the program's base folder: path.json gives a TextAsset,
+    /// path.prefab a prefab in the stand-in's JSON form (see PrefabReader).
     /// </summary>
     public static class Resources
     {
@@ -117,10 +107,6 @@ namespace UnityEngine
             if (File.Exists(file + ".json"))
             {
                 loaded = new TextAsset(File.ReadAllText(file + ".json"));
-            }
-            else if (File.Exists(file + ".txt"))
-            {
-                loaded = new TextAsset(File.ReadAllText(file + ".txt"));
             }
             else if (File.Exists(file + ".prefab"))
             {
