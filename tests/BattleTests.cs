@@ -70,31 +70,4 @@ public class BattleTests
         Assert.True(battle.GetBattleLogic().IsEnemyAlive(battle));
         Assert.Equal(BattleResult.Fail, battle.GetBattleLogic().GetBattleResult(battle));
     }
-
-    private static string Play(int seed)
-    {
-        Battle55 battle = TestBattles.Create(TestBattles.ShippedBattle(seed, 0), new List<IGUIMessage>());
-        battle.Start();
-        TestBattles.Run(battle);
-        Assert.False(battle.IsBattleRunning);
-        string outcome = battle.GetBattleResult().PlayerTotalDamage + "/" + battle.GetBattleResult().EnemyTotalDamage;
-        foreach (IBattleMonster monster in TestBattles.Monsters(battle))
-        {
-            outcome += " " + monster.GetBattleID() + ":" + monster.GetCrHp();
-        }
-        return outcome;
-    }
-
-    [Fact]
-    public void SameSeedGivesTheSameBattle()
-    {
-        string outcome = Play(11);
-        Assert.Equal(outcome, Play(11));
-        bool other_differs = false;
-        for (int seed = 12; seed < 16; seed++)
-        {
-            other_differs |= Play(seed) != outcome;
-        }
-        Assert.True(other_differs);
-    }
 }

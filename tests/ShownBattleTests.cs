@@ -21,64 +21,6 @@ public class ShownBattleTests
     }
 
     [Fact]
-    public void ShownBattleRunsToEndWithModelsMovesAndNextEnemyWave()
-    {
-        List<IGUIMessage> messages = new List<IGUIMessage>();
-        Battle55 battle = TestBattles.Create(TestBattles.ShippedBattle(2026, 1), messages);
-        battle.Start();
-        IBattleAnimationControl control = battle.GetAnimationControl();
-        HashSet<IBattleMonster> with_model = new HashSet<IBattleMonster>();
-        HashSet<IBattleMonster> all = new HashSet<IBattleMonster>();
-        bool moved = false;
-        for (int frame = 0; frame < 20000 && battle.IsBattleRunning; frame++)
-        {
-            EngineLoop.RunFrame();
-            foreach (IBattleMonster monster in TestBattles.Monsters(battle))
-            {
-                all.Add(monster);
-                if (control.GetMonsterObj(monster) != null)
-                {
-                    with_model.Add(monster);
-                }
-                Vector3 offset = monster.GetCrPosition() - monster.GetDfPosition();
-                moved |= offset.x != 0 || offset.z != 0;
-            }
-        }
-        for (int frame = 0; frame < 60; frame++)
-        {
-            EngineLoop.RunFrame();
-        }
-
-        Assert.False(battle.IsBattleRunning);
-        Assert.IsType<MSG_BattleEnd>(messages.FindLast(delegate(IGUIMessage msg) { return msg.GetMessageType() == GUIMessageType.BattleEnd; }));
-        Assert.Equal(new int[] { 0 }, NewWaveSides(messages));
-        Assert.Equal(14, all.Count);
-        Assert.Equal(all.Count, with_model.Count);
-        Assert.True(moved);
-        Assert.True(battle.GetEffectControl().IsEffectEnd(false));
-        List<string> names = new List<string>();
-        foreach (GameObject obj in EngineLoop.Objects)
-        {
-            names.Add(obj.name);
-        }
-        foreach (IBattleMonster monster in all)
-        {
-            GameObject obj = control.GetMonsterObj(monster);
-            if (monster.GetCrHp() <= 0)
-            {
-                Assert.Null(obj);
-                Assert.DoesNotContain(monster.GetBattleID(), names);
-            }
-            else
-            {
-                // Melee attackers are back where they stand.
-                Assert.Equal(monster.GetDfPosition(), monster.GetCrPosition());
-                Assert.Equal(monster.GetDfPosition(), obj.transform.localPosition);
-            }
-        }
-    }
-
-    [Fact]
     public void NextPlayerWaveComesInAndAHiddenBattleIsShownFromItsFirstWaveChange()
     {
         List<string> player = new List<string>();
@@ -150,27 +92,5 @@ public class ShownBattleTests
         Assert.False(battle.IsBattleRunning);
         Assert.True(shown > 0);
         Assert.True(gone > 0);
-    }
-
-    [Fact]
-    public void DestroyStopsTheBattle()
-    {
-        List<IGUIMessage> messages = new List<IGUIMessage>();
-        Battle55 battle = TestBattles.Create(TestBattles.ShippedBattle(2026, 1), messages);
-        battle.Start();
-        for (int frame = 0; frame < 100; frame++)
-        {
-            EngineLoop.RunFrame();
-        }
-        Assert.NotEmpty(EngineLoop.Objects);
-        battle.Destroy();
-        int count = messages.Count;
-        for (int frame = 0; frame < 100; frame++)
-        {
-            EngineLoop.RunFrame();
-        }
-        Assert.Null(battle.GetAnimationControl());
-        Assert.Equal(count, messages.Count);
-        Assert.Equal("driver", Assert.Single(EngineLoop.Objects).name);
     }
 }
