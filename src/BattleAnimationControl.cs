@@ -228,7 +228,13 @@ public class BattleAnimationControl : IBattleAnimationControl
 
     private void AddMove(IBattleMonster monster, Vector3 pos)
     {
-        m_lstMoves.RemoveAll(delegate(MonsterMoveDat move) { return move.Monster == monster; });
+        for (int i = m_lstMoves.Count - 1; i >= 0; i--)
+        {
+            if (m_lstMoves[i].Monster == monster)
+            {
+                m_lstMoves.RemoveAt(i);
+            }
+        }
         MonsterMoveDat dat = new MonsterMoveDat();
         dat.Monster = monster;
         dat.StarTime = Time.time;

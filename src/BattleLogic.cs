@@ -167,24 +167,28 @@ public class BattleLogic : IBattleLogic
             lst = GetLivingMonsters(battle, enemy_dir);
             break;
         case MonsterSkillTargetType.Enemy_Single_RandomSelf:
-            List<IBattleMonster> lst_enemy = GetLivingMonsters(battle, enemy_dir);
-            if (lst_enemy.Count != 0)
             {
-                lst.Add(lst_enemy[GetRandomIndex(battle, lst_enemy.Count, "随机目标")]);
+                List<IBattleMonster> lst_enemy = GetLivingMonsters(battle, enemy_dir);
+                if (lst_enemy.Count != 0)
+                {
+                    lst.Add(lst_enemy[GetRandomIndex(battle, lst_enemy.Count, "随机目标")]);
+                }
             }
             break;
         case MonsterSkillTargetType.Self_Single_Hp_Low:
-            IBattleMonster lowest = null;
-            foreach (IBattleMonster monster in GetLivingMonsters(battle, self_dir))
             {
-                if (lowest == null || (float)monster.GetCrHp() / monster.GetCrMaxHp() < (float)lowest.GetCrHp() / lowest.GetCrMaxHp())
+                IBattleMonster lowest = null;
+                foreach (IBattleMonster monster in GetLivingMonsters(battle, self_dir))
                 {
-                    lowest = monster;
+                    if (lowest == null || (float)monster.GetCrHp() / monster.GetCrMaxHp() < (float)lowest.GetCrHp() / lowest.GetCrMaxHp())
+                    {
+                        lowest = monster;
+                    }
                 }
-            }
-            if (lowest != null)
-            {
-                lst.Add(lowest);
+                if (lowest != null)
+                {
+                    lst.Add(lowest);
+                }
             }
             break;
         case MonsterSkillTargetType.Self_All:
@@ -562,7 +566,11 @@ public class BattleLogic : IBattleLogic
             long damage = state.BurnDamage[def_index];
             for (int hit_index = 0; hit_index < state.Damage.GetLength(1); hit_index++)
             {
-                damage += System.Math.Max(state.Damage[def_index, hit_index], 0) + System.Math.Max(state.ComboDamage[def_index, hit_index], 0);
+                int hit_damage = state.Damage[def_index, hit_index];
+                if (hit_damage < 0) hit_damage = 0;
+                int combo_damage = state.ComboDamage[def_index, hit_index];
+                if (combo_damage < 0) combo_damage = 0;
+                damage += hit_damage + combo_damage;
             }
             if (defencer == state.Attacker)
             {
