@@ -50,7 +50,7 @@ public class BattleAnimationControl : IBattleAnimationControl
             if (!IsClipPlaying(move.Monster, CLIP_ATTACK) && !IsClipPlaying(move.Monster, CLIP_SPC_ATTACK))
             {
                 m_lstMoveBacks.Remove(move);
-                AddMove(move.Monster, move.TargetPos);
+                Move(move.Monster, move.TargetPos);
             }
         }
         foreach (MonsterMoveDat move in new List<MonsterMoveDat>(m_lstMoves))
@@ -210,11 +210,6 @@ public class BattleAnimationControl : IBattleAnimationControl
         }
     }
 
-    public void Move(IBattleMonster monster, Vector3 pos)
-    {
-        AddMove(monster, pos);
-    }
-
     /// <summary>
     /// The move starts once the monster's attack clip has ended.
     /// </summary>
@@ -226,7 +221,7 @@ public class BattleAnimationControl : IBattleAnimationControl
         m_lstMoveBacks.Add(move);
     }
 
-    private void AddMove(IBattleMonster monster, Vector3 pos)
+    public void Move(IBattleMonster monster, Vector3 pos)
     {
         for (int i = m_lstMoves.Count - 1; i >= 0; i--)
         {

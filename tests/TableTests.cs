@@ -8,7 +8,7 @@ public class TableTests
     {
         BattleTableManager tables = new BattleTableManager();
 
-        tables.CreateEffectTable(JSONNode.Parse("[{\"effectID\": 7, \"type\": 2}]"));
+        tables.CreateEffectTable(JSONNode.Parse("[{\"effectID\": 7}]"));
         Assert.Null(tables.GetEffect(9));
 
         // Each side has its own row for a battle position.
@@ -26,7 +26,7 @@ public class TableTests
         Assert.Equal(2, tables.GetSkillDebuffTable(3, 2).Round);
         Assert.Null(tables.GetSkillDebuffTable(3, 1));
 
-        tables.CreatePartnerStarEffectTable(JSONNode.Parse("[{\"id\": 4, \"hp\": 10}]"));
+        tables.CreatePartnerStarEffectTable(JSONNode.Parse("[{\"id\": 4}]"));
         Assert.Null(tables.GetPartnerStarEffectTable(5));
 
         tables.CreatePassiveSkillTable(JSONNode.Parse("[{\"id\": 2002, \"effect\": 50}]"));
