@@ -319,6 +319,7 @@ public abstract class AbstractBattle
             Debug.Log("Abstract battle Start Error " + e.Message);
             Debug.Log("StackTrace: " + e.StackTrace);
             Debug.Log("Source: " + e.Source);
+            m_bIsBattleRunning = false;
         }
     }
 
@@ -947,10 +948,10 @@ public abstract class AbstractBattle
 
         if (damage > 0)
         {
-            // The HP written here is not clamped, so the died animation is chosen only when the
-            // result is exactly 0. Negative damage adds HP with no cap at max.
+            // HP stops at 0, as in OnDamageDelegate. Negative damage adds HP with no cap at max.
             long hp_def_old = defencer.GetCrHp();
             long hp_def_new = hp_def_old - damage;
+            if (hp_def_new < 0) hp_def_new = 0;
             defencer.SetCrHp(hp_def_new);
 
             if (m_bIsShowBattle)
@@ -1209,6 +1210,7 @@ public abstract class AbstractBattle
                 CheckDebuffEffect(attacker, DebuffType.Seal, 0);
                 CheckDebuffEffect(attacker, DebuffType.Poison, 0);
                 CheckDebuffEffect(attacker, DebuffType.Stun, 0);
+                CheckDebuffEffect(attacker, DebuffType.Frozen, 0);
                 CheckDebuffEffect(attacker, DebuffType.Sleep, 0);
                 CheckDebuffEffect(attacker, DebuffType.TimePause, 0);
                 CheckDebuffEffect(attacker, DebuffType.Confused, 0);
@@ -1613,8 +1615,8 @@ public abstract class AbstractBattle
         }
         
         
-        // Walks the whole player array; only HP above 0 is checked.
-        foreach (IBattleMonster monster in this.m_lstPlayerBattleMonster)
+        // Only the current player wave is on the field; only HP above 0 is checked.
+        foreach (IBattleMonster monster in GetAllBattleMonster(BattleDir.Player))
         {
             if (monster != null && monster.GetCrHp() > 0)
             {

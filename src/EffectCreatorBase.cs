@@ -229,8 +229,9 @@ public class EffectCreatorBase : UnityEngine.MonoBehaviour
 
         if (m_fCurScale != Scale)
         {
+            // SetScale multiplies, so only the change from the scale already applied is passed.
+            SetScale(Scale / m_fCurScale);
             m_fCurScale = Scale;
-            SetScale(m_fCurScale);
         }
     }
 

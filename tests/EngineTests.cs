@@ -72,4 +72,20 @@ public class EngineTests
         Assert.InRange(times[2] - times[0], 0.25f, 0.25f + EngineLoop.FRAME_LENGTH);
         Assert.True(obj == null);
     }
+
+    [Fact]
+    public void EffectScaleChangedAfterStartSetsTheParticleSize()
+    {
+        EngineLoop.Reset();
+        GameObject obj = GameObject.Instantiate(Resources.Load("Dat/Effect/buff")) as GameObject;
+        EffectCreatorBase effect = obj.GetComponent<EffectCreatorBase>();
+        ParticleSystem particle = obj.AddComponent<ParticleSystem>();
+        effect.Scale = 2;
+        EngineLoop.RunFrame();
+        Assert.Equal(2, particle.startSize);
+        effect.Scale = 3;
+        EngineLoop.RunFrame();
+        Assert.Equal(3, particle.startSize);
+        Assert.Equal(3, particle.startSpeed);
+    }
 }
