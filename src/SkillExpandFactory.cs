@@ -31,7 +31,7 @@ public class SkillExpandFactory
             case SkillExpandType.Burn:
                 return new SkillExpandBurn(skill_id, battle, attacker, defencer, damage);
             case SkillExpandType.ClearDebuff:
-                return new SkillExpendClearDebuff(skill_id, battle, attacker, defencer);
+                return new SkillExpandClearDebuff(skill_id, battle, attacker, defencer);
             case SkillExpandType.AddOneAnger:
                 return new SkillExpandAddOneAnger(skill_id, battle, attacker, defencer);
             case SkillExpandType.AddTwoAnger:

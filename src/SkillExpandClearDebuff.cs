@@ -3,9 +3,9 @@ using Game.Base;
 /// <summary>
 /// Removes every debuff from the defender on a table-driven chance.
 /// </summary>
-public class SkillExpendClearDebuff : AbstractSkillExpand
+public class SkillExpandClearDebuff : AbstractSkillExpand
 {
-	public SkillExpendClearDebuff(int skill_id,
+	public SkillExpandClearDebuff(int skill_id,
 	                              AbstractBattle battle,
 	                              IBattleMonster attacker,
 	                              IBattleMonster defencer)
