@@ -125,12 +125,12 @@ public abstract class AbstractBattle
 
 	
     // 敌人怪物是否等待初始化
-    private bool m_iInitWaiting = false;
+    private bool m_bInitWaiting = false;
 
     // 敌人怪物状态转化的等待时间
-    private float m_iDfInitStateWaitTime = 0.1f;
+    private float m_fDfInitStateWaitTime = 0.1f;
 
-    private float m_iCrInitStateWaitTime = 0;
+    private float m_fCrInitStateWaitTime = 0;
     
     
 	/// <summary>
@@ -256,7 +256,7 @@ public abstract class AbstractBattle
     {
         m_iMaxAttackRound = max_attack_round;
 		m_bIsBattleRunning = false;
-		m_iInitWaiting = false;
+		m_bInitWaiting = false;
 		
         m_cMonsterQueue = new BattleMonsterQueue();
 		m_cBattleAttackQueue = new BattleAttackQueue();
@@ -281,7 +281,7 @@ public abstract class AbstractBattle
             m_iAttackRound = 1;
 
             m_bIsBattleRunning = true;
-            m_iInitWaiting = false;
+            m_bInitWaiting = false;
 
             m_cBattleState = Battle55State.Create;
 
@@ -374,15 +374,15 @@ public abstract class AbstractBattle
         if (!m_bIsStart) return;
 
         // RoundInit sets this flag in a shown battle so the state loop pauses for
-        // m_iDfInitStateWaitTime (0.1 s). Time.deltaTime is scaled, so at a time scale of 2 the
+        // m_fDfInitStateWaitTime (0.1 s). Time.deltaTime is scaled, so at a time scale of 2 the
         // pause lasts about 0.05 real seconds.
-        if (m_iInitWaiting)
+        if (m_bInitWaiting)
         {
-            m_iCrInitStateWaitTime += Time.deltaTime;
+            m_fCrInitStateWaitTime += Time.deltaTime;
 
-            if (m_iCrInitStateWaitTime > m_iDfInitStateWaitTime)
+            if (m_fCrInitStateWaitTime > m_fDfInitStateWaitTime)
             {
-                m_iInitWaiting = false;
+                m_bInitWaiting = false;
             }
         }
 
@@ -672,7 +672,7 @@ public abstract class AbstractBattle
                 && m_cAnimationControl.IsAnimationIdleOrDied()
                 && m_cBattleAttackQueue.IsEmpty()
                 && m_bIsBattleRunning
-                && !m_iInitWaiting
+                && !m_bInitWaiting
                 || m_bIsMonsterBirth;
             // Only the wave-change state asks IsEffectEnd with false, and it is never advanced by
             // the birth timer.
@@ -681,13 +681,13 @@ public abstract class AbstractBattle
                 && m_cAnimationControl.IsAnimationIdleOrDied()
                 && m_cBattleAttackQueue.IsEmpty()
                 && m_bIsBattleRunning
-                && !m_iInitWaiting;
+                && !m_bInitWaiting;
             default:
                 return m_cEffectControl.IsEffectEnd(true)
                 && m_cAnimationControl.IsAnimationIdleOrDied()
                 && m_cBattleAttackQueue.IsEmpty()
                 && m_bIsBattleRunning
-                && !m_iInitWaiting;
+                && !m_bInitWaiting;
         }
     }
 
@@ -2306,8 +2306,8 @@ public abstract class AbstractBattle
         // Only shown battles pause for the init wait; hidden ones continue at once.
         if (m_bIsShowBattle)
         {
-            m_iInitWaiting = true;
-            m_iCrInitStateWaitTime = 0;
+            m_bInitWaiting = true;
+            m_fCrInitStateWaitTime = 0;
         }
     }
     

@@ -10,7 +10,7 @@ using Object = UnityEngine.Object;
 public class BattleEffectTable : TableBase
 {
     private int m_iEffectID;
-    private string m_ieffectSound;
+    private string m_strEffectSound;
     private BattleEffectType m_iType;
     private string m_strPath;
     private string m_strUIPath;
@@ -25,7 +25,7 @@ public class BattleEffectTable : TableBase
     {
         get
         {
-            return this.m_ieffectSound;
+            return this.m_strEffectSound;
         }
     }
     public BattleEffectType Type
@@ -56,7 +56,7 @@ public class BattleEffectTable : TableBase
     public override void Create(JSONNode dat)
     {
         this.m_iEffectID = dat["effectID"].AsInt;
-        this.m_ieffectSound = (string)dat["effectSound"];
+        this.m_strEffectSound = (string)dat["effectSound"];
         this.m_iType = (BattleEffectType)dat["type"].AsInt;
         this.m_strPath = (string)dat["path1"];
         this.m_strUIPath = (string)dat["path2"];

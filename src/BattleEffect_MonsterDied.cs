@@ -3,7 +3,7 @@ using UnityEngine;
 public class BattleEffect_MonsterDied : AbstractBattleEffect
 {
     private BattleDir m_cDir;
-    private int m_cBattlePos;
+    private int m_iBattlePos;
 
     public BattleEffect_MonsterDied(BattleEffectControl ctrl)
         : base(ctrl)
@@ -14,7 +14,7 @@ public class BattleEffect_MonsterDied : AbstractBattleEffect
     public void Create(AbstractBattle battle, IBattleMonster monster)
     {
         m_cDir = monster.GetBattleDir();
-        m_cBattlePos = monster.GetBattlePos();
+        m_iBattlePos = monster.GetBattlePos();
 
         Vector3 position = monster.GetCrPosition();
         Quaternion angle = monster.GetAngle();
