@@ -702,15 +702,15 @@ public abstract class AbstractBattle
     }
 
 
-    protected void SetPlayerBattleMonster(IBattleMonster[] BattleMonster)
+    protected void SetPlayerBattleMonster(IBattleMonster[] battle_monsters)
     {
-        m_lstPlayerBattleMonster = BattleMonster;
+        m_lstPlayerBattleMonster = battle_monsters;
     }
 
 
-    protected void SetEnemyBattleMonster(IBattleMonster[] BattleMonster)
+    protected void SetEnemyBattleMonster(IBattleMonster[] battle_monsters)
     {
-        m_lstEnemyBattleMonster = BattleMonster;
+        m_lstEnemyBattleMonster = battle_monsters;
     }
 
 
@@ -723,9 +723,9 @@ public abstract class AbstractBattle
     {
         // Searches only the current player wave's five slots and returns the first match, or null
         // if there is none.
-        int wave_lenght = 5;
-        int st = (m_iBattleWavePlayer - 1) * wave_lenght;
-        for (int i = st; i < st + wave_lenght; i++)
+        int wave_length = 5;
+        int st = (m_iBattleWavePlayer - 1) * wave_length;
+        for (int i = st; i < st + wave_length; i++)
         {
             IBattleMonster mon = m_lstPlayerBattleMonster[i];
 
@@ -764,10 +764,10 @@ public abstract class AbstractBattle
         List<IBattleMonster> lst = new List<IBattleMonster>();
         lst.AddRange(m_lstEnemyBattleMonster);
         
-        int wave_lenght = 5;
-        for (int i = 0; i < wave_lenght; i++)
+        int wave_length = 5;
+        for (int i = 0; i < wave_length; i++)
         {
-            int st = (m_iBattleWavePlayer - 1) * wave_lenght + i;
+            int st = (m_iBattleWavePlayer - 1) * wave_length + i;
             lst.Add(m_lstPlayerBattleMonster[st]);
         }
 
@@ -784,10 +784,10 @@ public abstract class AbstractBattle
         }
         else
         {
-            int wave_lenght = 5;
-            for (int i = 0; i < wave_lenght; i++)
+            int wave_length = 5;
+            for (int i = 0; i < wave_length; i++)
             {
-                int st = (m_iBattleWavePlayer - 1) * wave_lenght + i;
+                int st = (m_iBattleWavePlayer - 1) * wave_length + i;
                 lst.Add(m_lstPlayerBattleMonster[st]);
             }
         }
@@ -870,12 +870,12 @@ public abstract class AbstractBattle
             m_cBattleLogic.ChangeAnger(defencer, -2);
             break;
         case DebuffType.Reflect:
-            foreach (DebuffReflect reflaect in lst_debuff)
+            foreach (DebuffReflect reflect in lst_debuff)
             {
-                reflaect.Update();
-                if (reflaect.GetRound() == 0)
+                reflect.Update();
+                if (reflect.GetRound() == 0)
                 {
-                    lst_remove.Add(reflaect);
+                    lst_remove.Add(reflect);
                 }
             }
             defencer.SetCrHp(hp_def_new);
@@ -1150,12 +1150,12 @@ public abstract class AbstractBattle
             }
             break;
         case BuffType.AddOneAnger:
-            foreach (BuffAddOneAnger buff_vampire in lst_buff)
+            foreach (BuffAddOneAnger buff_anger in lst_buff)
             {
-                buff_vampire.Update();
-                if (buff_vampire.GetRound() == 0)
+                buff_anger.Update();
+                if (buff_anger.GetRound() == 0)
                 {
-                    lst_remove.Add(buff_vampire);
+                    lst_remove.Add(buff_anger);
                 }
             }
 
@@ -1173,12 +1173,12 @@ public abstract class AbstractBattle
 
             break;
         case BuffType.AddTwoAnger:
-            foreach (BuffAddTwoAnger buff_vampire in lst_buff)
+            foreach (BuffAddTwoAnger buff_anger in lst_buff)
             {
-                buff_vampire.Update();
-                if (buff_vampire.GetRound() == 0)
+                buff_anger.Update();
+                if (buff_anger.GetRound() == 0)
                 {
-                    lst_remove.Add(buff_vampire);
+                    lst_remove.Add(buff_anger);
                 }
             }
 
@@ -1485,10 +1485,10 @@ public abstract class AbstractBattle
 		if (!m_bDebugMode) return;
 
         Debug.Log("--------------------m_queueEnemyBattleMonster---------------------------");
-        System.Collections.IEnumerator player_enumerator = m_cMonsterQueue.GetEnumerator();
-        while (player_enumerator.MoveNext())
+        System.Collections.IEnumerator enemy_enumerator = m_cMonsterQueue.GetEnumerator();
+        while (enemy_enumerator.MoveNext())
         {
-            IBattleMonster mon = (IBattleMonster)player_enumerator.Current;
+            IBattleMonster mon = (IBattleMonster)enemy_enumerator.Current;
             if (mon != null)
             {
                 Debug.Log(mon.GetDebug());
@@ -1624,7 +1624,7 @@ public abstract class AbstractBattle
                 List<AbstractDebuff> lst_debuff = monster.GetDebuff<AbstractDebuff>(DebuffType.Poison);
                 // OnDebuffDamage reads lst_debuff[0], so a nonzero poison damage must come with at
                 // least one poison debuff. Every monster's tick is queued at the same 0.5 s.
-                int damage = m_cBattleLogic.GetMonsterRoundPosionDamage(monster);
+                int damage = m_cBattleLogic.GetMonsterRoundPoisonDamage(monster);
                 if (damage != 0)
                 {
                     if (m_bIsShowBattle)
@@ -1645,7 +1645,7 @@ public abstract class AbstractBattle
             {
                 // calc debuff
                 List<AbstractDebuff> lst_debuff = monster.GetDebuff<AbstractDebuff>(DebuffType.Poison);
-                int damage = m_cBattleLogic.GetMonsterRoundPosionDamage(monster);
+                int damage = m_cBattleLogic.GetMonsterRoundPoisonDamage(monster);
                 if (damage != 0)
                 {
                     if (m_bIsShowBattle)
@@ -1737,7 +1737,7 @@ public abstract class AbstractBattle
         {
 			if (m_bDebugMode) Debug.Log("--------------------Move------------------------------");
 
-            m_cAnimationControl.Move(m_cRoundHitState.Attacker, m_cRoundHitState.MovePostion);
+            m_cAnimationControl.Move(m_cRoundHitState.Attacker, m_cRoundHitState.MovePosition);
         }
         
         m_cBattleState = Battle55State.Attack;
@@ -1867,7 +1867,7 @@ public abstract class AbstractBattle
                 List<AbstractDebuff> lst_burn = defencer.GetDebuff<AbstractDebuff>(DebuffType.Burn);
                 if (lst_burn.Count != 0)
                 {
-                    int bum_damage = m_cRoundHitState.BurnDamage[def_index];
+                    int burn_damage = m_cRoundHitState.BurnDamage[def_index];
                     if (m_bIsShowBattle)
                     {
                         // The burn tick lands 1 s after this target's last hit; the anger and
@@ -1875,13 +1875,13 @@ public abstract class AbstractBattle
                         float delay = m_cRoundHitState.Delay[def_index, m_cRoundHitState.Damage.GetLength(1) - 1] + 1.0f;
 
                         m_cBattleAttackQueue.AddDebuffDamage(lst_burn, 
-                                                             bum_damage, 
+                                                             burn_damage, 
                                                              defencer, 
                                                              this.OnDebuffDamage, 
                                                              delay);
                     }
                     else
-                        OnDebuffDamage(lst_burn, bum_damage, defencer);
+                        OnDebuffDamage(lst_burn, burn_damage, defencer);
                 }
             }
             else if ((m_cRoundHitState.ExpandType == SkillExpandType.SubOneAnger 
@@ -1894,41 +1894,41 @@ public abstract class AbstractBattle
                 // Casting ExpandType to DebuffType relies on these SkillExpandType members having
                 // the same numeric values as the matching DebuffType members; the buff casts below
                 // rely on the same match with BuffType.
-                List<AbstractDebuff> lst_burn = defencer.GetDebuff<AbstractDebuff>((DebuffType)m_cRoundHitState.ExpandType);
-                if (lst_burn.Count != 0)
+                List<AbstractDebuff> lst_debuff = defencer.GetDebuff<AbstractDebuff>((DebuffType)m_cRoundHitState.ExpandType);
+                if (lst_debuff.Count != 0)
                 {
                     if (m_bIsShowBattle)
                     {
                         float delay = m_cRoundHitState.Delay[def_index, m_cRoundHitState.Damage.GetLength(1) - 1] + 0.5f;
 
-                        m_cBattleAttackQueue.AddDebuffDamage(lst_burn, 
+                        m_cBattleAttackQueue.AddDebuffDamage(lst_debuff, 
                                                              0, 
                                                              defencer, 
                                                              this.OnDebuffDamage, 
                                                              delay);
                     }
                     else
-                        OnDebuffDamage(lst_burn, 0, defencer);
+                        OnDebuffDamage(lst_debuff, 0, defencer);
                 }
             }
             else if (m_cRoundHitState.ExpandType == SkillExpandType.TimePause
                   && m_cRoundHitState.IsExpandSkillWork[(int)m_cRoundHitState.ExpandType - 1, def_index])
             {
-                List<AbstractDebuff> lst_burn = defencer.GetDebuff<AbstractDebuff>(DebuffType.TimePause);
-                if (lst_burn.Count != 0)
+                List<AbstractDebuff> lst_time_pause = defencer.GetDebuff<AbstractDebuff>(DebuffType.TimePause);
+                if (lst_time_pause.Count != 0)
                 {
                     if (m_bIsShowBattle)
                     {
                         float delay = m_cRoundHitState.Delay[def_index, m_cRoundHitState.Damage.GetLength(1) - 1] + 1.0f;
 
-                        m_cBattleAttackQueue.AddDebuffDamage(lst_burn, 
+                        m_cBattleAttackQueue.AddDebuffDamage(lst_time_pause, 
                                                              0, 
                                                              defencer, 
                                                              this.OnDebuffDamage, 
                                                              delay);
                     }
                     else
-                        OnDebuffDamage(lst_burn, 0, defencer);
+                        OnDebuffDamage(lst_time_pause, 0, defencer);
                 }
             }
             else if (m_cRoundHitState.ExpandType == SkillExpandType.ClearDebuff
@@ -1974,8 +1974,8 @@ public abstract class AbstractBattle
           || m_cRoundHitState.ExpandType == SkillExpandType.Harden)
           && m_cRoundHitState.IsExpandSkillWork[(int)m_cRoundHitState.ExpandType - 1, 0])
         {
-            List<AbstractBuff> lst_vampir = m_cRoundHitState.Attacker.GetBuff<AbstractBuff>((BuffType)m_cRoundHitState.ExpandType);
-            if (lst_vampir.Count != 0)
+            List<AbstractBuff> lst_buff = m_cRoundHitState.Attacker.GetBuff<AbstractBuff>((BuffType)m_cRoundHitState.ExpandType);
+            if (lst_buff.Count != 0)
             {
                 if (m_bIsShowBattle)
                 {
@@ -1989,13 +1989,13 @@ public abstract class AbstractBattle
                         delay += -0.8f;
                     }
 
-                    m_cBattleAttackQueue.AddBuffDamage(lst_vampir,
+                    m_cBattleAttackQueue.AddBuffDamage(lst_buff,
                                                        m_cRoundHitState.Attacker,
                                                        this.OnBuffDelegate,
                                                        delay);
                 }
                 else
-                    OnBuffDelegate(lst_vampir, m_cRoundHitState.Attacker);
+                    OnBuffDelegate(lst_buff, m_cRoundHitState.Attacker);
             }
         }
 
@@ -2034,16 +2034,16 @@ public abstract class AbstractBattle
             List<AbstractDebuff> lst_burn = defencer.GetDebuff<AbstractDebuff>(DebuffType.Burn);
             if (lst_burn.Count != 0)
             {
-                int bum_damage = m_cRoundHitState.BurnDamage[def_index];
+                int burn_damage = m_cRoundHitState.BurnDamage[def_index];
 
                 if (m_bIsShowBattle)
                     m_cBattleAttackQueue.AddDebuffDamage(lst_burn, 
-                                                         bum_damage, 
+                                                         burn_damage, 
                                                          defencer, 
                                                          this.OnDebuffDamage, 
                                                          1.0f);
                 else
-                    OnDebuffDamage(lst_burn, bum_damage, defencer);
+                    OnDebuffDamage(lst_burn, burn_damage, defencer);
             }
         }
 
@@ -2335,7 +2335,7 @@ public abstract class AbstractBattle
                     
                     m_cEffectControl.Create_MonsterDead(this, defencer);
 
-                    m_cAnimationControl.RemoveMonsterObjRefence(defencer);
+                    m_cAnimationControl.RemoveMonsterObjReference(defencer);
                 }
             }
         
@@ -2350,7 +2350,7 @@ public abstract class AbstractBattle
             
             m_cEffectControl.Create_MonsterDead(this, m_cRoundHitState.Attacker);
             
-            m_cAnimationControl.RemoveMonsterObjRefence(m_cRoundHitState.Attacker);
+            m_cAnimationControl.RemoveMonsterObjReference(m_cRoundHitState.Attacker);
         }
         Message(BattleGUIMessageFactory.Create_MSG_BattleEffectAudio(BattleDefine.BATTLE_ANIMATION_MONSTER_REMOVE));
         if (m_cRoundHitState.ClearAnger )
@@ -2638,22 +2638,22 @@ public abstract class AbstractBattle
                 // Melee reflect returns half the hit, rounded up, for one round. Example: 25
                 // damage gives 13.
                 int adamage = Mathf.CeilToInt(damage * 0.5f);
-                DebuffReflect debuf_burn = new DebuffReflect(adamage, 1, defencer.GetBattleID());
-                attacker.AddDebuff(debuf_burn);
+                DebuffReflect debuf_reflect = new DebuffReflect(adamage, 1, defencer.GetBattleID());
+                attacker.AddDebuff(debuf_reflect);
             }
             break;
         case DebuffType.Stun:
             {
-                DebuffStun debuf_burn = new DebuffStun(2, defencer.GetBattleID());
-                attacker.AddDebuff(debuf_burn);
+                DebuffStun debuf_stun = new DebuffStun(2, defencer.GetBattleID());
+                attacker.AddDebuff(debuf_stun);
                 if (m_bIsShowBattle)
                     CheckDebuffEffect(attacker, DebuffType.Stun, 1);
             }
             break;
         case DebuffType.Confused:
             {
-                DebuffConfused debuf_burn = new DebuffConfused(2, defencer.GetBattleID());
-                attacker.AddDebuff(debuf_burn);
+                DebuffConfused debuf_confused = new DebuffConfused(2, defencer.GetBattleID());
+                attacker.AddDebuff(debuf_confused);
                 if (m_bIsShowBattle)
                     CheckDebuffEffect(attacker, DebuffType.Confused, 1);
             }
@@ -2669,10 +2669,10 @@ public abstract class AbstractBattle
         List<AbstractDebuff> lst_reflect = attacker.GetDebuff<AbstractDebuff>(DebuffType.Reflect);
         if (lst_reflect.Count != 0)
         {
-            int reflect_damgae = 0;
+            int reflect_damage = 0;
             foreach (DebuffReflect reflect in lst_reflect)
             {
-                reflect_damgae += reflect.GetDamage();
+                reflect_damage += reflect.GetDamage();
             }
 
             if (m_bIsShowBattle)
@@ -2680,22 +2680,22 @@ public abstract class AbstractBattle
                 float delay = m_cRoundHitState.Delay[0, 0] + 0.3f;
                 
                 m_cBattleAttackQueue.AddDebuffDamage(lst_reflect, 
-                                                     reflect_damgae, 
+                                                     reflect_damage, 
                                                      m_cRoundHitState.Attacker, 
                                                      this.OnDebuffDamage, 
                                                      delay);
             }
             else
-                OnDebuffDamage(lst_reflect, reflect_damgae, attacker);
+                OnDebuffDamage(lst_reflect, reflect_damage, attacker);
         }
 
         List<AbstractDebuff> lst_burn = attacker.GetDebuff<AbstractDebuff>(DebuffType.Burn);
         if (lst_burn.Count != 0)
         {
-            int burn_damgae = 0;
+            int burn_damage = 0;
             foreach (DebuffBurn burn in lst_burn)
             {
-                burn_damgae += burn.GetDamage();
+                burn_damage += burn.GetDamage();
             }
 
             if (m_bIsShowBattle)
@@ -2703,13 +2703,13 @@ public abstract class AbstractBattle
                 float delay = m_cRoundHitState.Delay[0, 0] + 0.3f;
                 
                 m_cBattleAttackQueue.AddDebuffDamage(lst_burn, 
-                                                     burn_damgae, 
+                                                     burn_damage, 
                                                      m_cRoundHitState.Attacker, 
                                                      this.OnDebuffDamage, 
                                                      delay);
             }
             else
-                OnDebuffDamage(lst_burn, burn_damgae, attacker);
+                OnDebuffDamage(lst_burn, burn_damage, attacker);
         }
     }
 }

@@ -8,7 +8,7 @@ public abstract class AbstractBattleActionQueueDat
 
 	private bool m_bFinish;
 
-	protected abstract void OnTriger();
+	protected abstract void OnTrigger();
 
 	public AbstractBattleActionQueueDat(float delay_time)
 	{
@@ -19,12 +19,12 @@ public abstract class AbstractBattleActionQueueDat
 
 	public void Update()
 	{
-		float num = Time.time - this.m_fStartTime;
+		float elapsed_time = Time.time - this.m_fStartTime;
 		// The comparison is strict and Time.time does not change within a frame, so even a zero
 		// delay fires on a later frame.
-		if (num > this.m_fDelayTime)
+		if (elapsed_time > this.m_fDelayTime)
 		{
-			this.OnTriger();
+			this.OnTrigger();
 			this.m_bFinish = true;
 		}
 	}

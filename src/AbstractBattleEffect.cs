@@ -13,7 +13,7 @@ public abstract class AbstractBattleEffect
 
     protected abstract void OnEffectAction(int index, object arg);
 
-    public abstract BattleEffectCreaterType GetEffectCreaterType();
+    public abstract BattleEffectCreatorType GetEffectCreatorType();
 
     public AbstractBattleEffect(BattleEffectControl ctrl)
     {

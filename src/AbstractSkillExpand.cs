@@ -27,7 +27,7 @@ public abstract class AbstractSkillExpand
 	{
 		// The roll is 1..100 times 100 and is compared with rate times 100, so rate is a percent:
 		// a roll of 25 gives 2500, which passes at rate 30.
-		int num = this.m_cBattle.BattleRandomDat.GetRandomVal("计算是否中Debuff,") * 100;
+		int roll = this.m_cBattle.BattleRandomDat.GetRandomVal("计算是否中Debuff,") * 100;
 
 		if (this.m_cBattle.IsOutputToFile)
 		{
@@ -36,6 +36,6 @@ public abstract class AbstractSkillExpand
 			streamWriter.Flush();
 			streamWriter.Close();
 		}
-		return (float)num <= rate * 100f;
+		return roll <= rate * 100f;
 	}
 }

@@ -55,7 +55,7 @@ public class BattleAnimationControl : IBattleAnimationControl
         }
         foreach (MonsterMoveDat move in new List<MonsterMoveDat>(m_lstMoves))
         {
-            float rate = (Time.time - move.StarTime) / MOVE_TIME;
+            float rate = (Time.time - move.StartTime) / MOVE_TIME;
             GameObject obj = GetMonsterObj(move.Monster);
             if (rate >= 1)
             {
@@ -107,7 +107,7 @@ public class BattleAnimationControl : IBattleAnimationControl
         return m_cMainObj;
     }
 
-    public void RemoveMonsterObjRefence(IBattleMonster monster)
+    public void RemoveMonsterObjReference(IBattleMonster monster)
     {
         m_mapMonsterObjs.Remove(monster);
         m_mapClips.Remove(monster);
@@ -232,7 +232,7 @@ public class BattleAnimationControl : IBattleAnimationControl
         }
         MonsterMoveDat dat = new MonsterMoveDat();
         dat.Monster = monster;
-        dat.StarTime = Time.time;
+        dat.StartTime = Time.time;
         dat.TargetPos = pos;
         m_lstMoves.Add(dat);
     }

@@ -22,7 +22,7 @@ public class BattleAttackDat : AbstractBattleActionQueueDat
         this.m_delDamage = del_method;
     }
 
-    protected override void OnTriger()
+    protected override void OnTrigger()
     {
         // Without a delegate the item still counts as finished and is dropped from the queue.
         if (this.m_delDamage != null)

@@ -12,7 +12,7 @@ public class BattleAttackQueue
         this.m_lstQueueDats = new List<AbstractBattleActionQueueDat>();
     }
 
-    public void AddDebuffDamage(List<AbstractDebuff> lst_debuff, int damage, IBattleMonster defencer, BattleDebuffDat.DeubffDamageDelegate del, float delay)
+    public void AddDebuffDamage(List<AbstractDebuff> lst_debuff, int damage, IBattleMonster defencer, BattleDebuffDat.DebuffDamageDelegate del, float delay)
     {
         BattleDebuffDat hit_data = new BattleDebuffDat(lst_debuff, defencer, damage, delay, del);
         this.m_lstQueueDats.Add(hit_data);

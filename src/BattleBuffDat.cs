@@ -20,7 +20,7 @@ public class BattleBuffDat : AbstractBattleActionQueueDat
         this.m_delDamage = del_damage;
     }
 
-    protected override void OnTriger()
+    protected override void OnTrigger()
     {
         if (this.m_delDamage != null)
         {

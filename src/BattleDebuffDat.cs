@@ -5,13 +5,13 @@ public class BattleDebuffDat : AbstractBattleActionQueueDat
     private List<AbstractDebuff> m_lstDebuff;
     private IBattleMonster m_cDefencer;
 
-    public delegate void DeubffDamageDelegate(List<AbstractDebuff> lst_debuff,int damage, IBattleMonster defencer);
+    public delegate void DebuffDamageDelegate(List<AbstractDebuff> lst_debuff,int damage, IBattleMonster defencer);
 
-    private DeubffDamageDelegate m_delDamage;
+    private DebuffDamageDelegate m_delDamage;
 
     private int m_iDamage = 0;
 
-    public BattleDebuffDat(List<AbstractDebuff> lst_debuff, IBattleMonster defencer, int damage, float delay, DeubffDamageDelegate del_damage)
+    public BattleDebuffDat(List<AbstractDebuff> lst_debuff, IBattleMonster defencer, int damage, float delay, DebuffDamageDelegate del_damage)
         : base(delay)
     {
         // The damage value is fixed when queued, while the debuff list is kept by reference and
@@ -23,7 +23,7 @@ public class BattleDebuffDat : AbstractBattleActionQueueDat
         this.m_delDamage = del_damage;
     }
 
-    protected override void OnTriger()
+    protected override void OnTrigger()
     {
         if (this.m_delDamage != null)
         {

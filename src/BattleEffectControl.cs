@@ -28,15 +28,15 @@ public class BattleEffectControl
     {
         if (contain_died == true)
         {
-            int num = 0;
+            int effect_count = 0;
             foreach (AbstractBattleEffect item in m_lstEffects)
             {
-                if (item.GetEffectCreaterType() != BattleEffectCreaterType.DiedMonster)
+                if (item.GetEffectCreatorType() != BattleEffectCreatorType.DiedMonster)
                 {
-                    num++;
+                    effect_count++;
                 }
             }
-            return num == 0;
+            return effect_count == 0;
         }
         else
         {

@@ -83,8 +83,8 @@ public class BattleEffect_CreateMonster : AbstractBattleEffect
         }
     }
 
-    public override BattleEffectCreaterType GetEffectCreaterType()
+    public override BattleEffectCreatorType GetEffectCreatorType()
     {
-        return BattleEffectCreaterType.CreateMonster;
+        return BattleEffectCreatorType.CreateMonster;
     }
 }

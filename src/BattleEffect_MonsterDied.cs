@@ -36,8 +36,8 @@ public class BattleEffect_MonsterDied : AbstractBattleEffect
         }
     }
 
-    public override BattleEffectCreaterType GetEffectCreaterType()
+    public override BattleEffectCreatorType GetEffectCreatorType()
     {
-        return BattleEffectCreaterType.DiedMonster;
+        return BattleEffectCreatorType.DiedMonster;
     }
 }

@@ -10,9 +10,9 @@ public class BattleEffect_Old : AbstractBattleEffect
 
     }
 
-    public void Create(AbstractBattle battle, IBattleMonster monster, int effect_iD, Vector3 scene_pos, Vector3 monster_pos, Quaternion angle)
+    public void Create(AbstractBattle battle, IBattleMonster monster, int effect_id, Vector3 scene_pos, Vector3 monster_pos, Quaternion angle)
     {
-        BattleEffectTable effect_table = Sington<BattleTableManager>.GetInstance().GetEffect(effect_iD);
+        BattleEffectTable effect_table = Sington<BattleTableManager>.GetInstance().GetEffect(effect_id);
         // A missing table row or the literal path "null" means no effect is spawned and nothing is
         // registered.
         if (effect_table != null && !effect_table.Path.Equals("null"))
@@ -21,14 +21,14 @@ public class BattleEffect_Old : AbstractBattleEffect
             if (effect_table.Type == BattleEffectType.SingleInWorld || effect_table.Type == BattleEffectType.MultitudeInWorld)
             {
                 parent = battle.GetAnimationControl().GetMainObj().transform;
-                base.Create_Old(effect_iD, battle, parent, scene_pos, angle, null);
+                base.Create_Old(effect_id, battle, parent, scene_pos, angle, null);
             }
             else
             {
                 // Other types attach to the monster, so monster_pos is local to it and the
                 // rotation follows the monster.
                 parent = battle.GetAnimationControl().GetMonsterObj(monster).transform;
-                base.Create_Old(effect_iD, battle, parent, monster_pos, Quaternion.identity, null);
+                base.Create_Old(effect_id, battle, parent, monster_pos, Quaternion.identity, null);
             }
         }
     }
@@ -38,8 +38,8 @@ public class BattleEffect_Old : AbstractBattleEffect
 
     }
 
-    public override BattleEffectCreaterType GetEffectCreaterType()
+    public override BattleEffectCreatorType GetEffectCreatorType()
     {
-        return BattleEffectCreaterType.Old;
+        return BattleEffectCreatorType.Old;
     }
 }

@@ -11,7 +11,7 @@ public enum BattleEffectType
     MultitudeInWorld,
     MultitudeInMonster
 }
-public enum BattleEffectCreaterType
+public enum BattleEffectCreatorType
 {
     CreateMonster,
     DiedMonster,
@@ -67,7 +67,7 @@ public interface IBattleAnimationControl
     void Update();
     GameObject CreateScene(string path);
     GameObject GetMainObj();
-    void RemoveMonsterObjRefence(IBattleMonster monster);
+    void RemoveMonsterObjReference(IBattleMonster monster);
     GameObject CreateMonster(IBattleMonster monster);
     GameObject GetMonsterObj(IBattleMonster monster);
     /// <summary>
@@ -116,7 +116,7 @@ public interface IBattleLogic
     Vector3 GetMoveOffset(float monster_1_scale, float monster_2_scale);
     float GetDamage(int skill_id, IBattleMonster attacker, IBattleMonster defencer, bool is_confused_damage);
     int GetPoisonDamage(int skill_id, IBattleMonster attacker, IBattleMonster defencer);
-    int GetMonsterRoundPosionDamage(IBattleMonster defencer);
+    int GetMonsterRoundPoisonDamage(IBattleMonster defencer);
     int GetMonsterAttackSkill(IBattleMonster monster, BattleType battle_type);
     void AddAttackAnger(IBattleMonster monster);
     void AddHurtAnger(IBattleMonster monster);

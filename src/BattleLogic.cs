@@ -288,7 +288,7 @@ public class BattleLogic : IBattleLogic
         return Mathf.CeilToInt(GetDamage(skill_id, attacker, defencer, false) * 0.3f);
     }
 
-    public int GetMonsterRoundPosionDamage(IBattleMonster defencer)
+    public int GetMonsterRoundPoisonDamage(IBattleMonster defencer)
     {
         int damage = 0;
         foreach (DebuffPoison poison in defencer.GetDebuff<DebuffPoison>(DebuffType.Poison))
@@ -360,11 +360,11 @@ public class BattleLogic : IBattleLogic
         state.Attacker = attacker;
         state.Defencer = new IBattleMonster[0];
 
-        int control_debuff = m_cExpandSkillLogic.IsHasStrongControllDebuff(attacker);
+        int control_debuff = m_cExpandSkillLogic.IsHasStrongControlDebuff(attacker);
         if (control_debuff != 0)
         {
             state.IsCannotAttack = control_debuff;
-            m_cExpandSkillLogic.UpdateStrongControllDebuff(attacker);
+            m_cExpandSkillLogic.UpdateStrongControlDebuff(attacker);
             return state;
         }
         m_cExpandSkillLogic.UpdateNormalBuff(attacker);
@@ -471,7 +471,7 @@ public class BattleLogic : IBattleLogic
         if (state.SkillRange == MonsterSkillRange.Melee)
         {
             IBattleMonster target = state.Defencer[0];
-            state.MovePostion = target.GetCrPosition() + target.GetAngle() * GetMoveOffset(attacker.GetScale(), target.GetScale());
+            state.MovePosition = target.GetCrPosition() + target.GetAngle() * GetMoveOffset(attacker.GetScale(), target.GetScale());
         }
         return state;
     }

@@ -42,7 +42,7 @@ public class BattleRandomDat
 
 		// A draw in [0,1) scaled by 100 and rounded up gives 1..100, or 0 only for a draw of
 		// exactly 0; e.g. 0.423 gives 43.
-		int num = Mathf.CeilToInt((float)mersenneTwister.NextDouble() * 100f);
+		int random_val = Mathf.CeilToInt((float)mersenneTwister.NextDouble() * 100f);
 
 		if (this.m_bIsOutputToFile)
 		{
@@ -51,13 +51,13 @@ public class BattleRandomDat
 			{
 				this.m_iBattleSeed - 1,
 				": ",
-				num,
+				random_val,
 				":\u00a0",
 				reason
 			}));
 			streamWriter.Flush();
 			streamWriter.Close();
 		}
-		return num;
+		return random_val;
 	}
 }

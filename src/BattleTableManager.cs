@@ -134,9 +134,9 @@ public class BattleTableManager : TableMangerBase<BattleTableManager>
             // and skipped while the rest still load.
             try
             {
-                JSONNode dat2 = dat[i];
+                JSONNode node = dat[i];
                 BattleEffectTable battleEffectTable = new BattleEffectTable();
-                battleEffectTable.Create(dat2);
+                battleEffectTable.Create(node);
                 this.m_mapEffects.Add(battleEffectTable.EffectID, battleEffectTable);
             }
             catch (Exception ex)

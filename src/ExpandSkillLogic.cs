@@ -46,7 +46,7 @@ public class ExpandSkillLogic
 		return debuff.Count != 0;
 	}
 
-	public int IsHasStrongControllDebuff(IBattleMonster monster)
+	public int IsHasStrongControlDebuff(IBattleMonster monster)
 	{
 		// Priority is TimePause, then Stun, then Sleep; 0 means none of them.
 		int result = 0;
@@ -98,7 +98,7 @@ public class ExpandSkillLogic
 		this.CheckDebuffUpdate(monster, DebuffType.SweetScent, true);
 	}
 
-	public void UpdateStrongControllDebuff(IBattleMonster monster)
+	public void UpdateStrongControlDebuff(IBattleMonster monster)
 	{
 		this.CheckDebuffUpdate(monster, DebuffType.Stun, true);
 		this.CheckDebuffUpdate(monster, DebuffType.Sleep, true);

@@ -9,7 +9,7 @@
 public class MonsterMoveDat
 {
     public IBattleMonster Monster;
-    public float StarTime;
+    public float StartTime;
     public UnityEngine.Vector3 TargetPos;
 
     // 是否已前进到目的地

@@ -26,7 +26,7 @@ public class RoundHitState
 
     public MonsterAttackAnimation AttackerAnimation;
 
-    public UnityEngine.Vector3 MovePostion;
+    public UnityEngine.Vector3 MovePosition;
     public int SkillID;
 
     public bool[,] IsHit;                       // 记录技能命中 // 单人 3 次，群限 3 次，群体 1次
