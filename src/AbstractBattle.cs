@@ -456,9 +456,7 @@ public abstract class AbstractBattle
     {
         string path = GetScenePath();
 
-        GameObject tetS = m_cAnimationControl.CreateScene(path);
-
-        return tetS;
+        return m_cAnimationControl.CreateScene(path);
     }
 
 
@@ -1022,7 +1020,7 @@ public abstract class AbstractBattle
             defencer.SetCrHp(hp_def_new);
 
             // 神者的旨意，不移除睡眠
-            if (!hit_state.IsExpandSkillWork[13, defence_index])
+            if (!hit_state.IsExpandSkillWork[(int)SkillExpandType.Sleep - 1, defence_index])
             {
                 List<DebuffSleep> lst_sleep = defencer.GetDebuff<DebuffSleep>(DebuffType.Sleep);
                 foreach (DebuffSleep sleep in lst_sleep)
@@ -1543,7 +1541,7 @@ public abstract class AbstractBattle
             // Hidden battles never build the scene or place any models.
             m_fBirthGap = 0;
 
-            GameObject battle_view_obj = CreateScene();
+            CreateScene();
 
             CreateEnemyMonster(1);
 
@@ -1687,7 +1685,7 @@ public abstract class AbstractBattle
         {
             m_cBattleState = Battle55State.RoundInit;
         }
-        else if (m_cRoundHitState.SkillRange == 0 && m_bIsShowBattle)
+        else if (m_cRoundHitState.SkillRange == MonsterSkillRange.Melee && m_bIsShowBattle)
         {
             m_cBattleState = Battle55State.Move;
         }
@@ -1804,7 +1802,7 @@ public abstract class AbstractBattle
 
             // A melee attacker with a combo pending stays in place for the second strike; it moves
             // back after Update_Combo instead.
-            if (m_cRoundHitState.SkillRange == 0 && !bHasComboShow 
+            if (m_cRoundHitState.SkillRange == MonsterSkillRange.Melee && !bHasComboShow 
              && !m_cRoundHitState.IsAtkMonsterDied)
             {
                 m_cAnimationControl.ReadyToMoveBack(m_cRoundHitState.Attacker, m_cRoundHitState.Attacker.GetDfPosition());
@@ -2118,7 +2116,7 @@ public abstract class AbstractBattle
                 break;
             }
 
-            if (m_cRoundHitState.SkillRange == 0
+            if (m_cRoundHitState.SkillRange == MonsterSkillRange.Melee
               && !m_cRoundHitState.IsAtkMonsterDied)
             {
                 m_cAnimationControl.ReadyToMoveBack(m_cRoundHitState.Attacker, m_cRoundHitState.Attacker.GetDfPosition());
@@ -2627,7 +2625,7 @@ public abstract class AbstractBattle
             {
                 // 烧损伤害
                 int skill_id = defencer.GetSkillID(1);
-                int adamage = (int)Mathf.CeilToInt(m_cBattleLogic.GetDamage(skill_id, defencer, attacker, false));
+                int adamage = Mathf.CeilToInt(m_cBattleLogic.GetDamage(skill_id, defencer, attacker, false));
                 // Burn gets no visual here, since CheckDebuffEffect has no Burn effect.
                 DebuffBurn debuf_burn = new DebuffBurn(adamage, 1, defencer.GetBattleID());
                 attacker.AddDebuff(debuf_burn);

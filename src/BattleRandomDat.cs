@@ -14,7 +14,7 @@ public class BattleRandomDat
 
 	public delegate void VoidDelegate();
 
-	public BattleRandomDat.VoidDelegate DelegateConfirm;
+	public VoidDelegate DelegateConfirm;
 
 	public BattleRandomDat(int seed)
 	{

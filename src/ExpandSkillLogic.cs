@@ -5,31 +5,29 @@ public class ExpandSkillLogic
 {
 	public bool IsHasBuff(IBattleMonster monster, BuffType buff_type)
 	{
-		List<AbstractBuff> buff = monster.GetBuff<AbstractBuff>(buff_type);
-		return buff.Count != 0;
+		List<AbstractBuff> lst_buff = monster.GetBuff<AbstractBuff>(buff_type);
+		return lst_buff.Count != 0;
 	}
 
 	public void CheckBuffUpdate(IBattleMonster monster, BuffType buff_type)
 	{
-		List<AbstractBuff> list = new List<AbstractBuff>();
-		List<AbstractBuff> buff = monster.GetBuff<AbstractBuff>(buff_type);
-		foreach (AbstractBuff current in buff)
+		List<AbstractBuff> lst_remove = new List<AbstractBuff>();
+		List<AbstractBuff> lst_buff = monster.GetBuff<AbstractBuff>(buff_type);
+		foreach (AbstractBuff buff in lst_buff)
 		{
-			AbstractBuff abstractBuff = current;
-			abstractBuff.Update();
+			buff.Update();
 			// A buff is removed only when its round is exactly 0; debuffs are removed at 0 or
 			// less.
-			if (abstractBuff.GetRound() == 0)
+			if (buff.GetRound() == 0)
 			{
-				list.Add(abstractBuff);
+				lst_remove.Add(buff);
 			}
 		}
 		// Removal waits until after the loop, so the buff list is never changed while it is being
 		// enumerated.
-		foreach (AbstractBuff current2 in list)
+		foreach (AbstractBuff buff in lst_remove)
 		{
-			AbstractBuff abstractBuff = current2;
-			monster.RemoveBuff(abstractBuff);
+			monster.RemoveBuff(buff);
 		}
 	}
 
@@ -42,8 +40,8 @@ public class ExpandSkillLogic
 
 	public bool IsHasDebuff(IBattleMonster monster, DebuffType debuff_type)
 	{
-		List<AbstractDebuff> debuff = monster.GetDebuff<AbstractDebuff>(debuff_type);
-		return debuff.Count != 0;
+		List<AbstractDebuff> lst_debuff = monster.GetDebuff<AbstractDebuff>(debuff_type);
+		return lst_debuff.Count != 0;
 	}
 
 	public int IsHasStrongControlDebuff(IBattleMonster monster)
@@ -52,15 +50,15 @@ public class ExpandSkillLogic
 		int result = 0;
 		if (this.IsHasDebuff(monster, DebuffType.TimePause))
 		{
-			result = 15;
+			result = (int)DebuffType.TimePause;
 		}
 		else if (this.IsHasDebuff(monster, DebuffType.Stun))
 		{
-			result = 3;
+			result = (int)DebuffType.Stun;
 		}
 		else if (this.IsHasDebuff(monster, DebuffType.Sleep))
 		{
-			result = 14;
+			result = (int)DebuffType.Sleep;
 		}
 		return result;
 	}
@@ -71,21 +69,19 @@ public class ExpandSkillLogic
 	/// </summary>
 	public void CheckDebuffUpdate(IBattleMonster monster, DebuffType debuff_type, bool is_remove = true)
 	{
-		List<AbstractDebuff> list = new List<AbstractDebuff>();
-		List<AbstractDebuff> debuff = monster.GetDebuff<AbstractDebuff>(debuff_type);
-		foreach (AbstractDebuff current in debuff)
+		List<AbstractDebuff> lst_remove = new List<AbstractDebuff>();
+		List<AbstractDebuff> lst_debuff = monster.GetDebuff<AbstractDebuff>(debuff_type);
+		foreach (AbstractDebuff debuff in lst_debuff)
 		{
-			AbstractDebuff abstractDebuff = current;
-			abstractDebuff.Update();
-			if (abstractDebuff.GetRound() <= 0 && is_remove)
+			debuff.Update();
+			if (debuff.GetRound() <= 0 && is_remove)
 			{
-				list.Add(abstractDebuff);
+				lst_remove.Add(debuff);
 			}
 		}
-		foreach (AbstractDebuff current2 in list)
+		foreach (AbstractDebuff debuff in lst_remove)
 		{
-			AbstractDebuff abstractDebuff = current2;
-			monster.RemoveDebuff(abstractDebuff);
+			monster.RemoveDebuff(debuff);
 		}
 	}
 
@@ -110,20 +106,18 @@ public class ExpandSkillLogic
 	/// </summary>
 	public void CheckRemoveDebuff(IBattleMonster monster, DebuffType debuff_type)
 	{
-		List<AbstractDebuff> list = new List<AbstractDebuff>();
-		List<AbstractDebuff> debuff = monster.GetDebuff<AbstractDebuff>(debuff_type);
-		foreach (AbstractDebuff current in debuff)
+		List<AbstractDebuff> lst_remove = new List<AbstractDebuff>();
+		List<AbstractDebuff> lst_debuff = monster.GetDebuff<AbstractDebuff>(debuff_type);
+		foreach (AbstractDebuff debuff in lst_debuff)
 		{
-			AbstractDebuff abstractDebuff = current;
-			if (abstractDebuff.GetRound() <= 0)
+			if (debuff.GetRound() <= 0)
 			{
-				list.Add(abstractDebuff);
+				lst_remove.Add(debuff);
 			}
 		}
-		foreach (AbstractDebuff current2 in list)
+		foreach (AbstractDebuff debuff in lst_remove)
 		{
-			AbstractDebuff abstractDebuff = current2;
-			monster.RemoveDebuff(abstractDebuff);
+			monster.RemoveDebuff(debuff);
 		}
 	}
 }
